@@ -1,4 +1,5 @@
 using DalbeTix.Database;
+using DalbeTix.ExtentionMethod;
 using DalbeTix.Libs;
 using Microsoft.Maui.Controls;
 using Mopups.Services;

@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls.Xaml;
 using DalbeTix.Models;
 using DalbeTix.ExtentionMethod;
 using DalbeTix.DependencyServices;
-using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls.Shapes;
 
 namespace DalbeTix.Views
