@@ -48,18 +48,16 @@ class PhoneDisplay : IDeviceDisplay
 
 /// <summary>
 /// Streams the reading the person last tilted to, at the requested sensor speed, while started.
-/// Readings are raised on the phone's main loop.
+/// Readings are raised on the phone's main loop whenever it runs.
 /// </summary>
 class PhoneAccelerometer : IAccelerometer
 {
-    readonly Phone phone;
-    Timer timer;
-
-    public PhoneAccelerometer(Phone phone) => this.phone = phone;
+    TimeSpan period;
+    DateTime next;
 
     public AccelerometerData Reading { get; set; } = new AccelerometerData(0, 0, 1);
     public bool IsSupported => true;
-    public bool IsMonitoring => timer != null;
+    public bool IsMonitoring { get; private set; }
     public event EventHandler<AccelerometerChangedEventArgs> ReadingChanged;
     public event EventHandler ShakeDetected { add { } remove { } }
 
@@ -67,19 +65,23 @@ class PhoneAccelerometer : IAccelerometer
     {
         if (IsMonitoring)
             throw new InvalidOperationException("Accelerometer has already been started.");
-        // Android's sensor delays for each speed, in milliseconds.
-        var period = sensorSpeed switch { SensorSpeed.Fastest => 5, SensorSpeed.Game => 20, SensorSpeed.UI => 60, _ => 200 };
-        timer = new Timer(_ => phone.Post(() =>
-        {
-            if (IsMonitoring)
-                ReadingChanged?.Invoke(this, new AccelerometerChangedEventArgs(Reading));
-        }), null, period, period);
+        // Android's sensor delays for each speed.
+        period = TimeSpan.FromMilliseconds(sensorSpeed switch { SensorSpeed.Fastest => 5, SensorSpeed.Game => 20, SensorSpeed.UI => 60, _ => 200 });
+        next = DateTime.Now + period;
+        IsMonitoring = true;
     }
 
-    public void Stop()
+    public void Stop() => IsMonitoring = false;
+
+    /// <summary>
+    /// Raises the reading when the next one is due.
+    /// </summary>
+    public void Stream()
     {
-        timer?.Dispose();
-        timer = null;
+        if (!IsMonitoring || DateTime.Now < next)
+            return;
+        next = DateTime.Now + period;
+        ReadingChanged?.Invoke(this, new AccelerometerChangedEventArgs(Reading));
     }
 }
 

@@ -59,8 +59,7 @@ public partial class Phone
     /// </summary>
     object Find(string which)
     {
-        if (touchables.Count == 0)
-            Screen();
+        Screen();
         if (int.TryParse(which, out var number))
             return number >= 1 && number <= touchables.Count ? touchables[number - 1].Control : null;
         return touchables.FirstOrDefault(t => string.Equals(t.Name, which, StringComparison.OrdinalIgnoreCase)).Control

@@ -61,7 +61,7 @@ public partial class Phone
     public static Phone Current { get; private set; }
 
     readonly MainLoop loop = new();
-    readonly PhoneAccelerometer accelerometer;
+    readonly PhoneAccelerometer accelerometer = new();
     readonly Thread mainThread = Thread.CurrentThread;
     MauiContext context;
 
@@ -77,13 +77,14 @@ public partial class Phone
     public List<string> Told { get; } = new();
     public Action<string> OnTold { get; set; }
 
-    Phone() => accelerometer = new PhoneAccelerometer(this);
 
     public static Phone Boot(PhoneSettings settings)
     {
+        // A phone runs one app at a time: the one before is switched off.
+        Current?.SwitchOff();
         var phone = Current = new Phone();
         SynchronizationContext.SetSynchronizationContext(phone.loop);
-        DispatcherProvider.SetCurrent(new PhoneDispatcherProvider(phone));
+        DispatcherProvider.SetCurrent(new PhoneDispatcherProvider());
 
         SetDevice(typeof(DeviceInfo), "SetCurrent", new PhoneDeviceInfo());
         SetDevice(typeof(Preferences), "SetDefault", new PhonePreferences());
@@ -114,6 +115,16 @@ public partial class Phone
         return phone;
     }
 
+    void SwitchOff()
+    {
+        accelerometer.Stop();
+        while (Mopups.Services.MopupService.Instance.PopupStack.Count > 0)
+            Mopups.Services.MopupService.Instance.PopAsync();
+        ((IWindow)Window).Destroying();
+        loop.RunPending();
+        loop.Drop();
+    }
+
     static void SetDevice(Type type, string setter, object implementation) =>
         type.GetMethod(setter, BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, new[] { implementation });
 
@@ -138,6 +149,7 @@ public partial class Phone
     /// </summary>
     public void Settle()
     {
+        accelerometer.Stream();
         loop.RunPending();
         Present();
         loop.RunPending();
@@ -151,6 +163,7 @@ public partial class Phone
         var end = DateTime.Now.AddMilliseconds(milliseconds);
         while (DateTime.Now < end)
         {
+            accelerometer.Stream();
             loop.RunPending();
             Thread.Sleep(Math.Max(0, Math.Min(10, (int)(end - DateTime.Now).TotalMilliseconds)));
         }
@@ -212,49 +225,74 @@ public partial class Phone
     }
 
     /// <summary>
-    /// The main thread's queue: async continuations and sensor readings wait here.
+    /// The main thread's queue: async continuations and delayed work wait here.
     /// </summary>
     class MainLoop : SynchronizationContext
     {
         readonly ConcurrentQueue<(SendOrPostCallback, object)> queue = new();
+        readonly List<(DateTime Due, Action Action)> delayed = new();
 
         public override void Post(SendOrPostCallback d, object state) => queue.Enqueue((d, state));
 
         public override void Send(SendOrPostCallback d, object state) => d(state);
 
+        public void PostDelayed(TimeSpan delay, Action action)
+        {
+            lock (delayed)
+                delayed.Add((DateTime.Now + delay, action));
+        }
+
+        /// <summary>
+        /// Forgets the work still waiting, which the thread's context would otherwise keep.
+        /// </summary>
+        public void Drop()
+        {
+            queue.Clear();
+            lock (delayed)
+                delayed.Clear();
+        }
+
         public void RunPending()
         {
+            List<(DateTime Due, Action Action)> due;
+            lock (delayed)
+            {
+                due = delayed.Where(d => d.Due <= DateTime.Now).ToList();
+                delayed.RemoveAll(due.Contains);
+            }
+            foreach (var work in due)
+                work.Action();
             while (queue.TryDequeue(out var work))
                 work.Item1(work.Item2);
         }
     }
 
+    /// <summary>
+    /// Runs work on the main loop of the phone that is on. MAUI keeps dispatchers in static
+    /// elements, so it holds no phone of its own.
+    /// </summary>
     class PhoneDispatcherProvider : IDispatcherProvider
     {
-        readonly PhoneDispatcher dispatcher;
-        public PhoneDispatcherProvider(Phone phone) => dispatcher = new PhoneDispatcher(phone);
+        readonly PhoneDispatcher dispatcher = new();
         public IDispatcher GetForCurrentThread() => dispatcher;
     }
 
     class PhoneDispatcher : IDispatcher
     {
-        readonly Phone phone;
-        public PhoneDispatcher(Phone phone) => this.phone = phone;
-
-        public bool IsDispatchRequired => !phone.IsMainThread;
+        public bool IsDispatchRequired => !Current.IsMainThread;
 
         public bool Dispatch(Action action)
         {
-            if (phone.IsMainThread)
+            if (Current.IsMainThread)
                 action();
             else
-                phone.Post(action);
+                Current.Post(action);
             return true;
         }
 
         public bool DispatchDelayed(TimeSpan delay, Action action)
         {
-            Task.Delay(delay).ContinueWith(_ => phone.Post(action));
+            Current.loop.PostDelayed(delay, action);
             return true;
         }
 

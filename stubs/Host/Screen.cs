@@ -49,7 +49,10 @@ public partial class Phone
         shown.AddRange(MopupService.Instance.PopupStack);
         foreach (var page in shown.Where(p => p != null))
         {
-            Attach(page);
+            // A content page with a handler is on screen and can show alerts; the containers keep
+            // none, so that their navigation finishes without a platform.
+            if (page is ContentPage)
+                Attach(page);
             // The platform's first layout of each view raises its LayoutChanged.
             foreach (var layout in Descendants(page).OfType<Microsoft.Maui.Controls.Compatibility.Layout>())
             {
