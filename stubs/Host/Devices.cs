@@ -108,12 +108,9 @@ class PhoneAppInfo : IAppInfo
 /// </summary>
 class PhoneBrowser : IBrowser
 {
-    readonly Phone phone;
-    public PhoneBrowser(Phone phone) => this.phone = phone;
-
     public Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options)
     {
-        phone.Tell("browser: " + uri);
+        Phone.Current.Tell("browser: " + uri);
         return Task.FromResult(true);
     }
 }

@@ -77,7 +77,6 @@ public partial class Phone
     public List<string> Told { get; } = new();
     public Action<string> OnTold { get; set; }
 
-
     public static Phone Boot(PhoneSettings settings)
     {
         // A phone runs one app at a time: the one before is switched off.
@@ -92,7 +91,7 @@ public partial class Phone
             settings.Width, settings.Height, settings.Density, DisplayOrientation.Portrait, DisplayRotation.Rotation0)));
         SetDevice(typeof(Accelerometer), "SetDefault", phone.accelerometer);
         SetDevice(typeof(AppInfo), "SetCurrent", new PhoneAppInfo());
-        SetDevice(typeof(Browser), "SetDefault", new PhoneBrowser(phone));
+        SetDevice(typeof(Browser), "SetDefault", new PhoneBrowser());
 
         PhoneLocalize.Culture = settings.Culture;
         DependencyService.Register<ILocalize, PhoneLocalize>();

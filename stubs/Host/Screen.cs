@@ -15,7 +15,7 @@ public partial class Phone
         .GetField("LayoutChanged", BindingFlags.NonPublic | BindingFlags.Instance)!;
 
     readonly ConditionalWeakTable<Element, object> laidOut = new();
-    readonly Dictionary<Element, string> names = new(ReferenceEqualityComparer.Instance);
+    readonly ConditionalWeakTable<Element, string> names = new();
     readonly List<(object Control, string Name, string Text)> touchables = new();
 
     public Shell Shell => (Shell)Window.Page;
@@ -161,7 +161,7 @@ public partial class Phone
             return;
         foreach (var field in element.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             if (typeof(Element).IsAssignableFrom(field.FieldType) && field.GetValue(element) is Element named)
-                names[named] = field.Name;
+                names.AddOrUpdate(named, field.Name);
     }
 
     /// <summary>
