@@ -63,8 +63,7 @@ public partial class Phone
         if (int.TryParse(which, out var number))
             return number >= 1 && number <= touchables.Count ? touchables[number - 1].Control : null;
         return touchables.FirstOrDefault(t => string.Equals(t.Name, which, StringComparison.OrdinalIgnoreCase)).Control
-            ?? touchables.FirstOrDefault(t => string.Equals(t.Text, which, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(t.Text?.Trim('"'), which, StringComparison.OrdinalIgnoreCase)).Control
+            ?? touchables.FirstOrDefault(t => string.Equals(t.Text, which, StringComparison.OrdinalIgnoreCase)).Control
             ?? touchables.FirstOrDefault(t => t.Control is Label label && string.Equals(label.Text, which, StringComparison.OrdinalIgnoreCase)
                 || t.Control is Button button && string.Equals(button.Text, which, StringComparison.OrdinalIgnoreCase)).Control;
     }

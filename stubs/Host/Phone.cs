@@ -233,8 +233,6 @@ public partial class Phone
 
         public override void Post(SendOrPostCallback d, object state) => queue.Enqueue((d, state));
 
-        public override void Send(SendOrPostCallback d, object state) => d(state);
-
         public void PostDelayed(TimeSpan delay, Action action)
         {
             lock (delayed)
