@@ -375,7 +375,7 @@ namespace DalbeTix.ViewModels
         }
         public string MeasurementDirection
         {
-            get => _MeasurementDirection;
+            get => App.Translate.GetStringById(LeftAxis ? "Left axis" : "Right axis");
             set
             {
                 SetProperty(ref _MeasurementDirection, value);

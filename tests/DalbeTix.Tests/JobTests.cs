@@ -73,9 +73,11 @@ public class JobTests
     public void CamberReadingsShowOnTheMeasuredWheelSignedByTheAxis()
     {
         var phone = Boot();
+        Assert.Contains("lblMeasurementDirection \"Left axis\"", phone.Screen());
 
         Do(phone, "tap btnRightAxis", "tap btnStartAccelerometerFrontLeft", "tilt 0.5 9.8 0", "wait 1500");
         var screen = phone.Screen();
+        Assert.Contains("lblMeasurementDirection \"Right axis\"", screen);
         Assert.Contains("lblFrontLeftValue \"2.9°\"", screen);
         Assert.Contains("btnStartAccelerometerFrontRight fr.png (disabled)", screen);
         Assert.Contains("btnStartAccelerometerFrontLeft fl.png\n", screen.Replace("\r", ""));
@@ -84,6 +86,7 @@ public class JobTests
             "tap btnStartAccelerometerRearRight", "tilt 2 9.8 0", "wait 1500");
         screen = phone.Screen();
         Assert.Contains("lblRearRightValue \"-5.8°\"", screen);
+        Assert.Contains("lblMeasurementDirection \"Left axis\"", screen);
         Assert.Contains("lblFrontLeftValue \"2.9°\"", screen);
         Assert.DoesNotContain("(disabled)", screen);
     }
