@@ -376,12 +376,7 @@ namespace DalbeTix.ViewModels
         public string MeasurementDirection
         {
             get => App.Translate.GetStringById(LeftAxis ? "Left axis" : "Right axis");
-            set
-            {
-                SetProperty(ref _MeasurementDirection, value);
-            }
         }
-        string _MeasurementDirection;
 
         /// <summary>
         /// Every command's CanExecute depends on this flag, so all of them are refreshed whenever
