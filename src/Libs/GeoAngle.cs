@@ -99,8 +99,9 @@ namespace DalbeTix.Libs
 
         public string ToString2()
         {
-            var deg = this.IsNegative ? -this.Degrees : this.Degrees;
-            // Degrees, a dot, then unpadded minutes; for example, 12° 5' gives "12.5".
+            var deg = this.IsNegative ? $"-{this.Degrees}" : this.Degrees.ToString();
+            // The sign, degrees, a dot, then unpadded minutes; for example, 12° 5' gives "12.5" and
+            // -0.5 gives "-0.30".
             return string.Format("{0}.{1:0}", deg, (object)this.Minutes);
         }
 
