@@ -1,3 +1,4 @@
+using System.Globalization;
 using DalbeTix.Database;
 using DalbeTix.Libs;
 using Xunit;
@@ -25,6 +26,7 @@ public class GeoAngleTests
 
         Assert.Equal("-12° 30'", angle.ToString());
         Assert.Equal("-12.30", angle.ToString2());
+        Assert.Equal("-0.30", GeoAngle.FromDouble(-0.5).ToString2());
         Assert.Equal("12° 30' 28\".125 S", angle.ToString("NS"));
         Assert.Equal("12° 30' 28\".125 W", angle.ToString("WE"));
     }
@@ -75,6 +77,17 @@ public class PELVATORMathTests
     {
         Assert.Equal(12.3456, PELVATORMath.ParseDmsToDegree("12.20.44.16"), 10);
         Assert.Throws<IndexOutOfRangeException>(() => PELVATORMath.ParseDmsToDegree("12.20"));
+
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(12.3456, PELVATORMath.ParseDmsToDegree("12.20.44.16"), 10);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
 
