@@ -17,6 +17,10 @@ namespace DalbeTix.Controls
             TextChanged += (sender, e) =>
             {
                 var val = e.NewTextValue;
+                if (val == null)
+                {
+                    return;
+                }
 
                 // ここから下では、MaxLengthを上回る入力を防ぐ
                 if (this.MaxLength > 0 && val.Length > this.MaxLength)

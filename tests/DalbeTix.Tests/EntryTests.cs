@@ -52,6 +52,8 @@ public class EntryTests
         Assert.Equal("12.0", entry.Text);
         entry.Text = "1a2b";
         Assert.Equal("12.0", entry.Text);
+        entry.Text = null;
+        Assert.Null(entry.Text);
     }
 
     [Fact]
