@@ -29,9 +29,9 @@ namespace DalbeTix.Platforms.Android.DependencyServices
 
             int navigationHeight = window.DecorView.RootWindowInsets.StableInsetBottom;
 
-            // MainDisplayInfo.Height is in pixels and dividing by Density gives device-independent
-            // units; the stable top and bottom insets are then subtracted.
-            return (DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density) - (statusBarHeight + navigationHeight);
+            // MainDisplayInfo.Height and the stable top and bottom insets are in pixels; the
+            // difference divided by Density gives device-independent units.
+            return (DeviceDisplay.MainDisplayInfo.Height - (statusBarHeight + navigationHeight)) / DeviceDisplay.MainDisplayInfo.Density;
         }
     }
 }
