@@ -140,11 +140,11 @@ namespace DalbeTix.ViewModels
 
                     deg += CalibrateValue;
 
-                    // Folds the value back into range after the offset is added. For example, 190
-                    // becomes -190, which the next check turns into 170.
+                    // Wraps the value back into range after the offset is added. For example, 190
+                    // becomes -170 and -190 becomes 170.
                     if (deg > 180)
                     {
-                        deg = -180 + (180 - deg);
+                        deg = -180 + (deg - 180);
                     }
                     if (deg < -180)
                     {
@@ -240,12 +240,14 @@ namespace DalbeTix.ViewModels
                 CanCallMeasurementButtonRearRight);
 
 
-            // Stops the sensor and keeps the current signed value for this wheel.
+            // Stops the sensor, keeps the current signed value for this wheel and clears the
+            // target.
             FrontLeft = new Command(
                 () =>
                 {
                     AccelerationWorking = false;
                     FrontLeftValue = ConvertedValue;
+                    _target = TargetCamber.None;
                 },
                 CanCallMeasurementButtons);
 
@@ -254,6 +256,7 @@ namespace DalbeTix.ViewModels
                 {
                     AccelerationWorking = false;
                     FrontRightValue = ConvertedValue;
+                    _target = TargetCamber.None;
                  },
                 CanCallMeasurementButtons);
             RearLeft = new Command(
@@ -261,6 +264,7 @@ namespace DalbeTix.ViewModels
                 {
                     AccelerationWorking = false;
                     RearLeftValue = ConvertedValue;
+                    _target = TargetCamber.None;
                 },
                 CanCallMeasurementButtons);
 
@@ -269,6 +273,7 @@ namespace DalbeTix.ViewModels
                 {
                     AccelerationWorking = false;
                     RearRightValue = ConvertedValue;
+                    _target = TargetCamber.None;
                 },
                 CanCallMeasurementButtons);
 
