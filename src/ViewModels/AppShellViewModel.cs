@@ -51,11 +51,15 @@ namespace DalbeTix.ViewModels
         }
 
         /// <summary>
-        /// Refreshes only some of the labels; Alignment, ToeIn, Save, History and HowTo are not
-        /// re-raised here.
+        /// Refreshes every label.
         /// </summary>
         public void ReDrow()
         {
+            OnPropertyChanged("Alignment");
+            OnPropertyChanged("ToeIn");
+            OnPropertyChanged("Save");
+            OnPropertyChanged("History");
+            OnPropertyChanged("HowTo");
             OnPropertyChanged("SelectSearch");
             OnPropertyChanged("InputSearch");
             OnPropertyChanged("Shopping");
