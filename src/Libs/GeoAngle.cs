@@ -94,7 +94,7 @@ namespace DalbeTix.Libs
             }
             // Shows degrees and two-digit minutes only; seconds are dropped, not rounded. The sign
             // is prefixed separately, so -0.5 prints as "-0° 30'".
-            return string.Format("{0}° {1:00}'", strDisp, (object)this.Minutes);
+            return string.Format("{0}° {1:00}'", strDisp, this.Minutes);
         }
 
         public string ToString2()
@@ -102,7 +102,7 @@ namespace DalbeTix.Libs
             var deg = this.IsNegative ? $"-{this.Degrees}" : this.Degrees.ToString();
             // The sign, degrees, a dot, then unpadded minutes; for example, 12° 5' gives "12.5" and
             // -0.5 gives "-0.30".
-            return string.Format("{0}.{1:0}", deg, (object)this.Minutes);
+            return string.Format("{0}.{1:0}", deg, this.Minutes);
         }
 
         public string ToString(string format)
@@ -112,9 +112,9 @@ namespace DalbeTix.Libs
                 case "NS":
                     // The sign turns into a hemisphere letter and Degrees stays unsigned. Any
                     // format other than NS or WE throws.
-                    return string.Format("{0}° {1:00}' {2:00}\".{3:000} {4}", (object)this.Degrees, (object)this.Minutes, (object)this.Seconds, (object)this.Milliseconds, this.IsNegative ? (object)'S' : (object)'N');
+                    return string.Format("{0}° {1:00}' {2:00}\".{3:000} {4}", this.Degrees, this.Minutes, this.Seconds, this.Milliseconds, this.IsNegative ? 'S' : 'N');
                 case "WE":
-                    return string.Format("{0}° {1:00}' {2:00}\".{3:000} {4}", (object)this.Degrees, (object)this.Minutes, (object)this.Seconds, (object)this.Milliseconds, this.IsNegative ? (object)'W' : (object)'E');
+                    return string.Format("{0}° {1:00}' {2:00}\".{3:000} {4}", this.Degrees, this.Minutes, this.Seconds, this.Milliseconds, this.IsNegative ? 'W' : 'E');
                 default:
                     throw new NotImplementedException();
             }

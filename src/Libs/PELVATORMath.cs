@@ -29,12 +29,12 @@ namespace DalbeTix.Libs
             // 値のパース
             string[] decResults = value.Split('.');
 
-            return double.Parse(decResults[0]) + double.Parse(decResults[1]) / Math.Pow(60, 1) + double.Parse(string.Format("{0}.{1}", (object)decResults[2], (object)decResults[3]), System.Globalization.CultureInfo.InvariantCulture) / Math.Pow(60, 2);
+            return double.Parse(decResults[0]) + double.Parse(decResults[1]) / Math.Pow(60, 1) + double.Parse(string.Format("{0}.{1}", decResults[2], decResults[3]), System.Globalization.CultureInfo.InvariantCulture) / Math.Pow(60, 2);
         }
 
         public static double RadianToDegree(double angle)
         {
-            return (double)angle * (180.0 / Math.PI);
+            return angle * (180.0 / Math.PI);
         }
     }
 }

@@ -116,11 +116,11 @@ namespace DalbeTix.ViewModels
 
                     // The magnitude of the gravity vector; each axis is divided by it so that only
                     // the direction matters. A zero vector would make every term NaN.
-                    var base_ = Math.Sqrt((double)(x * x + y * y + z * z));
+                    var base_ = Math.Sqrt(x * x + y * y + z * z);
 
-                    var pitch = (double)x / base_ * -1;
-                    var roll = (double)y / base_ * -1;
-                    var yaw = (double)z / base_;
+                    var pitch = x / base_ * -1;
+                    var roll = y / base_ * -1;
+                    var yaw = z / base_;
 
                     // Shifts the atan2 result by 180 degrees toward zero so the value stays within
                     // -180..180. For example, atan2 of 45 degrees becomes -135, and atan2 of -45
@@ -331,15 +331,15 @@ namespace DalbeTix.ViewModels
                 {
                     // Keeps the interval at 100 ms or more; a value at or below 100 is left
                     // unchanged.
-                    if ((double)100 >= Interval)
+                    if (100 >= Interval)
                         return;
 
-                    Interval -= (double)100.0;
+                    Interval -= 100.0;
                 });
             MeasurementIntervalUp = new Command(
                 () =>
                 {
-                    Interval += (double)100.0;
+                    Interval += 100.0;
                 });
         }
 

@@ -178,7 +178,7 @@ public class ToeInViewModel : BaseViewModel
             if (FrontToe != null)
             {
                 var dms = GeoAngle.DegreeToDMS((double)FrontToe);
-                return (decimal)dms.Item1;
+                return dms.Item1;
             }
             // With no toe this returns 0 rather than null, so the screen shows zero instead of a
             // blank.
@@ -192,7 +192,7 @@ public class ToeInViewModel : BaseViewModel
             if (FrontToe != null)
             {
                 var dms = GeoAngle.DegreeToDMS((double)FrontToe);
-                return (decimal)dms.Item2;
+                return dms.Item2;
             }
             return 0;
         }
@@ -236,7 +236,7 @@ public class ToeInViewModel : BaseViewModel
             if (RearToe != null)
             {
                 var dms = GeoAngle.DegreeToDMS((double)RearToe);
-                return (decimal)dms.Item1;
+                return dms.Item1;
             }
             // With no toe this returns 0 rather than null, so the screen shows zero instead of a
             // blank.
@@ -250,7 +250,7 @@ public class ToeInViewModel : BaseViewModel
             if (RearToe != null)
             {
                 var dms = GeoAngle.DegreeToDMS((double)RearToe);
-                return (decimal)dms.Item2;
+                return dms.Item2;
             }
             return 0;
         }

@@ -68,7 +68,7 @@ public partial class AlignmentView : ContentView
         // below infinite and select the height-fitted branch.
         double dHeight = DependencyService.Get<DependencyServices.IDisplayInfoService>()!.GetAvailableScreenHeight();
 
-        double screenScaledWidth = (double)dWidth / (double)dHeight;
+        double screenScaledWidth = dWidth / dHeight;
         
         double imageScaleFactorWidth = _backgroundImageWidth / _backgroundImageHeight;
 
@@ -77,13 +77,13 @@ public partial class AlignmentView : ContentView
         if(screenScaledWidth < imageScaleFactorWidth)
         {
             backgroundImageScaledWidth = dWidth;
-            backgroundImageScaledHeight = (double)dWidth / imageScaleFactorWidth;
+            backgroundImageScaledHeight = dWidth / imageScaleFactorWidth;
         }
         else
         {
             // Otherwise limited by height. On 500x800 (0.625) this gives 450x800.
-            backgroundImageScaledWidth = (double)dHeight * imageScaleFactorWidth;
-            backgroundImageScaledHeight = (double)dHeight;
+            backgroundImageScaledWidth = dHeight * imageScaleFactorWidth;
+            backgroundImageScaledHeight = dHeight;
         }
         
         // Centres the control panel over the picture at the fitted size, so the proportional
