@@ -100,18 +100,16 @@ public class MeasurementHistoryViewModel : BaseViewModel
 
     private async Task Delete(object? sender, MeasurementHistoryItem item)
     {
-        MeasurementHistoryItem retItem = item;
         // Remove.
-        Items.Remove(retItem);
+        Items.Remove(item);
         // Delete.
-        await MeasurementDataStore.DeleteItemAsync(retItem.ID);
+        await MeasurementDataStore.DeleteItemAsync(item.ID);
     }
 
     private async Task Update(object? sender, MeasurementHistoryItem item)
     {
-        MeasurementHistoryItem retItem = item;
         // Update.
-        await MeasurementDataStore.UpdateItemAsync(retItem);
+        await MeasurementDataStore.UpdateItemAsync(item);
     }
 
     /// <summary>

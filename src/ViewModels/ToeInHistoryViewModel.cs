@@ -100,18 +100,16 @@ public class ToeInHistoryViewModel : BaseViewModel
 
     private async Task Delete(object? sender, ToeInHistoryItem item)
     {
-        ToeInHistoryItem retItem = item;
         // Remove.
-        Items.Remove(retItem);
+        Items.Remove(item);
         // Delete.
-        await ToeInDataStore.DeleteItemAsync(retItem.ID);
+        await ToeInDataStore.DeleteItemAsync(item.ID);
     }
 
     private async Task Update(object? sender, ToeInHistoryItem item)
     {
-        ToeInHistoryItem retItem = item;
         // Update.
-        await ToeInDataStore.UpdateItemAsync(retItem);
+        await ToeInDataStore.UpdateItemAsync(item);
     }
 
     /// <summary>
