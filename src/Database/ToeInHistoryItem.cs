@@ -114,14 +114,14 @@ namespace DalbeTix.Database
             {
                 if (this.FrontToe != null)
                 {
-                    var abc = GeoAngle.FromDouble((double)this.FrontToe);
-                    return abc.ToString();
+                    var angle = GeoAngle.FromDouble((double)this.FrontToe);
+                    return angle.ToString();
                 }
                 else
                 {
                     // A missing value shows as "0° 00'", the same as a measured zero.
-                    var abc = GeoAngle.FromDouble(0);
-                    return abc.ToString();
+                    var angle = GeoAngle.FromDouble(0);
+                    return angle.ToString();
                 }
             }
         }
@@ -152,13 +152,13 @@ namespace DalbeTix.Database
             {
                 if (this.RearToe != null)
                 {
-                    var abc = GeoAngle.FromDouble((double)this.RearToe);
-                    return abc.ToString();
+                    var angle = GeoAngle.FromDouble((double)this.RearToe);
+                    return angle.ToString();
                 }
                 else
                 {
-                    var abc = GeoAngle.FromDouble(0);
-                    return abc.ToString();
+                    var angle = GeoAngle.FromDouble(0);
+                    return angle.ToString();
                 }
             }
         }

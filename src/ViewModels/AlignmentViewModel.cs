@@ -557,7 +557,7 @@ namespace DalbeTix.ViewModels
                 {
                     SetProperty(ref _RealTimeValue, value);
                     // 該当するカムバーに値を設定
-                    SetConveredValue();
+                    SetConvertedValue();
                 }
             }
         }
@@ -591,7 +591,7 @@ namespace DalbeTix.ViewModels
             }
         }
 
-        private void SetConveredValue()
+        private void SetConvertedValue()
         {
             if (TargetCamber.FrontLeft == _target)
             {

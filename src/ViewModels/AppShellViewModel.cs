@@ -53,7 +53,7 @@ namespace DalbeTix.ViewModels
         /// <summary>
         /// Refreshes every label.
         /// </summary>
-        public void ReDrow()
+        public void ReDraw()
         {
             OnPropertyChanged("Alignment");
             OnPropertyChanged("ToeIn");

@@ -81,11 +81,11 @@ public class ToeInDetailViewModel : BaseViewModel
 
         Save = new ToeInDetailViewModel.SaveCommand(() =>
         {
-            var vi = new ToeInHistoryRepository();
+            var repo = new ToeInHistoryRepository();
             // The memo is written to the item before SaveItem, so the stored row includes the
             // edited memo.
             _item.Memo = _Memo;
-            vi.SaveItem(_item);
+            repo.SaveItem(_item);
             // 親画面に制御渡す.
              MessagingCenter.Send(_item, "ToeInDetailCommand", "Save");
         });

@@ -36,7 +36,7 @@ public class ToeInViewModel : BaseViewModel
         {
             if (value == "SaveToeIn")
             {
-                var vi = new Database.ToeInHistoryRepository();
+                var repo = new Database.ToeInHistoryRepository();
                 // Widths that have not been entered are stored as null; the toe angle itself is
                 // not stored.
                 var item = new Database.ToeInHistoryItem()
@@ -49,7 +49,7 @@ public class ToeInViewModel : BaseViewModel
                     Delete = false,
                 };
 
-                vi.SaveItem(item);
+                repo.SaveItem(item);
             }
         });
 

@@ -34,11 +34,11 @@ public partial class MeasurementDetailPage : ContentPage
                 if (await DisplayAlert(null, App.Translate.GetStringById("Delete this data?"), App.Translate.GetStringById("Ok"), App.Translate.GetStringById("Cancel")) != true)
                     return;
 
-                MeasurementHistoryRepository reposiroty = new MeasurementHistoryRepository();
+                MeasurementHistoryRepository repository = new MeasurementHistoryRepository();
                 // The row is flagged and saved, not removed, so the history list must drop it
                 // through the DeleteItem message.
                 item.Delete = true;
-                reposiroty.SaveItem(item);
+                repository.SaveItem(item);
             }
 
             // Pop before sending, so the history page handling DeleteItem or UpdateItem is already

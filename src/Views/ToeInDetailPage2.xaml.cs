@@ -29,18 +29,18 @@ namespace DalbeTix.Views
                 // page just closes and reports an update.
                 if ("Delete" == command)
                 {
-                    var r = await DisplayAlert(null,
+                    var answer = await DisplayAlert(null,
                         App.Translate.GetStringById("Delete this data?"),
                         App.Translate.GetStringById("Ok"), App.Translate.GetStringById("Cancel"));
-                    if (!r)
+                    if (!answer)
                     {
                         return;
                     }
                     // Deletion is a soft delete: the record is saved with Delete set rather than
                     // removed.
-                    var r2 = new ToeInHistoryRepository();
+                    var repository = new ToeInHistoryRepository();
                     item.Delete = true;
-                    r2.SaveItem(item);
+                    repository.SaveItem(item);
                 }
 
                 // 前の画面に戻る
