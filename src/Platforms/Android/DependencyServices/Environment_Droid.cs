@@ -37,7 +37,7 @@ namespace DalbeTix.Platforms.Android.DependencyServices
 
             // The light status bar flag exists from API 23 and gives dark icons for a light bar.
             // Assigning replaces every other visibility flag, and 0 clears them all.
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 var flags = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
                 window.DecorView.SystemUiVisibility = darkStatusBarTint ? flags : 0;
